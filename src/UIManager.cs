@@ -160,15 +160,13 @@ public class UIManager : MonoBehaviour {
 		int currentLevel = PlayerPrefs.GetInt("CurrentLevel");
 		int levelActive = PlayerPrefs.GetInt("Level");
 		
-		// Only clearing the highest unlocked level unlocks the next one. CurrentLevel moves with
-		// it, so NextLevel's reload of Game starts the new level.
+		// Only clearing the highest unlocked level unlocks the next one. CurrentLevel always moves
+		// on, so NextLevel's reload of Game starts the level after the one cleared.
 		if(currentLevel == levelActive)
 		{
-			currentLevel++;
-
-			PlayerPrefs.SetInt("Level",currentLevel);
-			PlayerPrefs.SetInt("CurrentLevel",currentLevel);
+			PlayerPrefs.SetInt("Level",currentLevel + 1);
 		}
+		PlayerPrefs.SetInt("CurrentLevel",currentLevel + 1);
 		PlayerPrefs.SetInt ("Coin",GameManager._gotCoin);
 
 		coinResultValue.text = GameManager._gotCoin.ToString ();
@@ -199,6 +197,8 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void NextLevel () {
+		Time.timeScale = 1;
+
 		Application.LoadLevel ("Game");
 	}
 
